@@ -1,0 +1,18 @@
+using System.IO;
+
+namespace BrandingNS
+{
+    public class ExoticFiles
+    {
+        /// <summary>
+        /// The override file sits next to the install folder, in its parent, under the older file
+        /// name.
+        /// </summary>
+        public string GetProductOverrideIniFilePath()
+        {
+            const string productOverrideIniFileOfPreviousGeneration = "bsimProductOverride.ini";
+            string productOverrideIniFilePath = Path.Combine(new ExoticDirectories().GetInstallDir_Parent_Dir(), productOverrideIniFileOfPreviousGeneration);
+            return productOverrideIniFilePath;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using BrandingNS;
+
+using Common.String;
+
+using Configuration.Structs;
+
+using System;
+
+namespace Configuration
+{
+    public class ProxyServerStore
+    {
+        public void Write(ProxyServerSetting proxyServerSetting)
+        {
+            var storeInDataDir =
+                new StoreInDataDir(ProductPathSymbolicName.ProxyServer);
+
+            if (!proxyServerSetting.Enabled)
+            {
+                storeInDataDir.WriteString(String.Empty);
+                return;
+            }
+
+            var stringToWrite = proxyServerSetting.ToString();
+            storeInDataDir.WriteString(stringToWrite);
+        }
+
+        public ProxyServerSetting Read()
+        {
+            var storeInDataDir =
+                new StoreInDataDir(ProductPathSymbolicName.ProxyServer);
+            string content = storeInDataDir.ReadString();
+
+            var result =
+                ProxyServerSetting.FromString(content);
+
+            return result;
+        }
+    }
+}
