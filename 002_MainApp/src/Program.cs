@@ -9,7 +9,7 @@ using Logging.Api;
 using Logging.Backend;
 using MainApp.Properties;
 using MainAppDll;
-using Pinvoke.User32Dll;
+using static Pinvoke.User32Dll;
 using System;
 using System.IO;
 
@@ -78,7 +78,7 @@ namespace MainApp
         /// </summary>
         static ILogger InitializeAndGetLogger()
         {
-            new LogBackendStore().SetDirectory(new ProductPaths().GetDirectoryPath(ProductPathSymbolicName.UserDirectoryForLogFiles));
+            new LogBackendStore().SetDirectory(new ProductPaths().GetDirectoryPath(ProductPathSymbolicName.DATADIR_DebugLogs));
             var logger = LoggerFactory.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
             return logger;
         }

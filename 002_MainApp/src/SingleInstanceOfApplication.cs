@@ -1,7 +1,7 @@
 using Common.Process;
 using Logging.Api;
 using Logging.Misc;
-using Pinvoke.User32Dll;
+using static Pinvoke.User32Dll;
 using System;
 using System.Diagnostics;
 using System.IO;

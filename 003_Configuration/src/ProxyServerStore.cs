@@ -13,7 +13,7 @@ namespace Configuration
         public void Write(ProxyServerSetting proxyServerSetting)
         {
             var storeInDataDir =
-                new StoreInDataDir(ProductPathSymbolicName.ProxyServer);
+                new StoreInDataDir(ProductPathSymbolicName.DATADIR_proxyDOTtxt);
 
             if (!proxyServerSetting.Enabled)
             {
@@ -28,7 +28,7 @@ namespace Configuration
         public ProxyServerSetting Read()
         {
             var storeInDataDir =
-                new StoreInDataDir(ProductPathSymbolicName.ProxyServer);
+                new StoreInDataDir(ProductPathSymbolicName.DATADIR_proxyDOTtxt);
             string content = storeInDataDir.ReadString();
 
             var result =

@@ -9,7 +9,7 @@ namespace Configuration
         public void Write(SupportedProtocolsSetting setting)
         {
             var storeInDataDir =
-                new StoreInDataDir(ProductPathSymbolicName.SupportedProtocols);
+                new StoreInDataDir(ProductPathSymbolicName.DATADIR_supportedprotocolsDOTjson);
 
             var stringToWrite = JsonConvert.SerializeObject(setting);
 
@@ -19,7 +19,7 @@ namespace Configuration
         public SupportedProtocolsSetting Read()
         {
             var storeInDataDir =
-                new StoreInDataDir(ProductPathSymbolicName.SupportedProtocols);
+                new StoreInDataDir(ProductPathSymbolicName.DATADIR_supportedprotocolsDOTjson);
             string content = storeInDataDir.ReadString();
 
             if (!string.IsNullOrWhiteSpace(content))

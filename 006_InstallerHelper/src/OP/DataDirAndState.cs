@@ -21,8 +21,8 @@ namespace InstallerHelper.OP
 
             // Copy the LicenseKeyApiToken_.store to <DataDirBackup>
             // If not exists, then nothing happens.
-            CopyFromDataDirToDataBackupDir_OneFile(ProductPathSymbolicName.LicenseKeyApiToken_store);
-            CopyFromDataDirToDataBackupDir_OneFile(ProductPathSymbolicName.SettingsJsonFile);
+            CopyFromDataDirToDataBackupDir_OneFile(ProductPathSymbolicName.DATADIR_licenseDOTtxt);
+            CopyFromDataDirToDataBackupDir_OneFile(ProductPathSymbolicName.DATADIR_supportedprotocolsDOTjson);
 
             Logger.Debug("<< Copied files from <DataDir> to '" + dataDir_Backup_Dir + "'.");
         }
@@ -44,7 +44,7 @@ namespace InstallerHelper.OP
             ExoticDirectories exoticDirectories = new ExoticDirectories();
             string dataDir_Backup_Dir = exoticDirectories.GetDataDir_Backup_Dir();
 
-            string result = new StoreInDataDir(dataDir_Backup_Dir, ProductPathSymbolicName.LicenseKeyApiToken_store).ReadString();
+            string result = new StoreInDataDir(dataDir_Backup_Dir, ProductPathSymbolicName.DATADIR_licenseDOTtxt).ReadString();
             Logger.Debug("<< '" + (new StringForLoggingComputer()).GetLicenseKeyOrTokenForLogging(result) + "'");
 
             return result;
@@ -60,7 +60,7 @@ namespace InstallerHelper.OP
             if (Directory.Exists(dataDir_Backup_Dir))
             {
                 // Copy the Settings.json from <DataDirBackup>
-                CopyFromDataBackupDirToDataDir_OneFile(ProductPathSymbolicName.SettingsJsonFile);
+                CopyFromDataBackupDirToDataDir_OneFile(ProductPathSymbolicName.DATADIR_supportedprotocolsDOTjson);
 
                 Logger.Debug("Copied files from '" + dataDir_Backup_Dir + "' to <DataDir>.");
             }

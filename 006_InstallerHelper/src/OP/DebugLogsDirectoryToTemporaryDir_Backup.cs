@@ -17,7 +17,7 @@ namespace InstallerHelper.OP
                 ProductPaths productPaths = new ProductPaths();
 
                 bestEffortFileManagement.TryCopyFilesInDirectoryRecursive(
-                    productPaths.GetDirectoryPath(ProductPathSymbolicName.DebugLogs),
+                    productPaths.GetDirectoryPath(ProductPathSymbolicName.DATADIR_DebugLogs),
                     "*",
                     (new WindirTempDirectory_Computer()).GetWindirTempDirectoryPath());
             }

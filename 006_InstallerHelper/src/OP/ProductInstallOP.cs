@@ -159,7 +159,7 @@ namespace InstallerHelper.OP
                 // Yes, valid license key!
 
                 // Store the license key.
-                StoreInDataDir storeInDataDir = new StoreInDataDir(ProductPathSymbolicName.LicenseKeyApiToken_store);
+                StoreInDataDir storeInDataDir = new StoreInDataDir(ProductPathSymbolicName.DATADIR_licenseDOTtxt);
                 storeInDataDir.WriteString(licenseKey_ToUse);
 
                 // Send a call-home and get the jobs.

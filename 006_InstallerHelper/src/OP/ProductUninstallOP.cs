@@ -35,7 +35,7 @@ namespace InstallerHelper.OP
 
                 ProductPaths productPaths = new ProductPaths();
                 BestEffortFileManagement bestEffortFileManagement = new BestEffortFileManagement();
-                bestEffortFileManagement.TryDeleteDirectoryRecursive(productPaths.GetDirectoryPath(ProductPathSymbolicName.ProductDir), 10);
+                bestEffortFileManagement.TryDeleteDirectoryRecursive(productPaths.GetDirectoryPath(ProductPathSymbolicName.INSTALLDIR), 10);
 
 
 

@@ -52,9 +52,16 @@ namespace Logging.Misc
                 Directory.CreateDirectory(Path.GetDirectoryName(filePath));
                 File.WriteAllText(filePath, string.Empty);
 
-                var fs = File.GetAccessControl(filePath);
-                fs.SetAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.Modify, AccessControlType.Allow));
-                File.SetAccessControl(filePath, fs);
+                try
+                {
+                    var fs = File.GetAccessControl(filePath);
+                    fs.SetAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.Modify, AccessControlType.Allow));
+                    File.SetAccessControl(filePath, fs);
+                }
+                catch (PlatformNotSupportedException)
+                {
+                    // Mono has no Windows ACLs: the file is kept without the grant.
+                }
             }
         }
 

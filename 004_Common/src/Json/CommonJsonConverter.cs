@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+
+namespace Common.Json
+{
+    public class CommonJsonConverter
+    {
+        public static string SerializeObject(object value)
+        {
+            return JsonConvert.SerializeObject(value);
+        }
+
+        public static T DeserializeObject<T>(string json)
+        {
+            return JsonConvert.DeserializeObject<T>(json);
+        }
+    }
+}
