@@ -1,0 +1,8 @@
+namespace CallHome.Enums
+{
+    public enum CallType
+    {
+        PRODUCT_INSTALLED,
+        PRODUCT_UNINSTALLED,
+    }
+}
