@@ -20,4 +20,4 @@ mkdir -p "$dataDir"
 { grep -v '^Licenses_Url=' "$dataDir/paths.txt" 2> /dev/null || true; echo "Licenses_Url=http://127.0.0.1:8765/bsim"; } > /tmp/breachsim-paths.txt
 mv /tmp/breachsim-paths.txt "$dataDir/paths.txt"
 
-PATH="$root/stubs/bin:$PATH" LD_LIBRARY_PATH="$bin" LD_PRELOAD="$bin/libuser32.so" exec mono "$bin/InstallerHandler.exe" "$@"
+PATH="$root/stubs/commands:$PATH" LD_LIBRARY_PATH="$bin" LD_PRELOAD="$bin/libuser32.so" exec mono "$bin/InstallerHandler.exe" "$@"

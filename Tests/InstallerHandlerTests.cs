@@ -43,7 +43,7 @@ public class StandIns : IDisposable
     {
         var startInfo = new ProcessStartInfo("mono", Path.Combine(Bin, program) + " " + arguments)
         { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true, WorkingDirectory = workingDirectory ?? Bin };
-        startInfo.EnvironmentVariables["PATH"] = Path.GetFullPath(Path.Combine(Bin, "../../../../stubs/bin")) + ":" + Environment.GetEnvironmentVariable("PATH");
+        startInfo.EnvironmentVariables["PATH"] = Path.GetFullPath(Path.Combine(Bin, "../../../../stubs/commands")) + ":" + Environment.GetEnvironmentVariable("PATH");
         startInfo.EnvironmentVariables["LD_LIBRARY_PATH"] = Bin;
         startInfo.EnvironmentVariables["LD_PRELOAD"] = Path.Combine(Bin, "libuser32.so");
         return Process.Start(startInfo);
