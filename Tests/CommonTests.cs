@@ -1,3 +1,4 @@
+using Common.FileSystem;
 using Common.Process;
 using Common.String;
 using Common.TextFile;
@@ -72,5 +73,24 @@ public class CommonTests
         Assert.Equal(Path.GetDirectoryName(executable) + Path.DirectorySeparatorChar, new ExecutableOfThisProcess().GetDirectoryOfExecutableOfThisProcess());
         Assert.Equal("/a/", new DirectoryNameWithEndingSeparator().DirectoryName_EnsureHasEndingSeparator("/a"));
         Assert.Equal("/a/", new DirectoryNameWithEndingSeparator().DirectoryName_EnsureHasEndingSeparator("/a/"));
+    }
+
+    [Fact]
+    public void BestEffortFileManagementCopiesFoldersAndReportsFailuresWithoutThrowing()
+    {
+        var source = Path.Combine(Path.GetTempPath(), "besteffort" + Guid.NewGuid().ToString("N"));
+        var destination = source + ".copy";
+        Directory.CreateDirectory(Path.Combine(source, "sub"));
+        File.WriteAllText(Path.Combine(source, "sub", "a.log"), "a");
+        File.WriteAllText(Path.Combine(source, "b.txt"), "b");
+        var fileManagement = new BestEffortFileManagement();
+
+        Assert.True(fileManagement.TryCopyFilesInDirectoryRecursive(source, "*.log", destination));
+        Assert.Equal("a", File.ReadAllText(Path.Combine(destination, "sub", "a.log")));
+        Assert.False(File.Exists(Path.Combine(destination, "b.txt")));
+        Assert.False(fileManagement.TryCopyFile(Path.Combine(source, "absent"), Path.Combine(destination, "absent")));
+        Assert.False(fileManagement.TryCopyFilesInDirectoryRecursive(source + ".absent", "*", destination));
+        Assert.True(fileManagement.TryDeleteDirectoryRecursive(source, 2) && fileManagement.TryDeleteDirectoryRecursive(destination, 2));
+        Assert.False(Directory.Exists(source) || Directory.Exists(destination));
     }
 }
