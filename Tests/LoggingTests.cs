@@ -19,7 +19,7 @@ public class LoggingTests
         var logFilePath = Path.Combine(Path.GetTempPath(), "cytalinlibraryexample.log");
         File.Delete(logFilePath);
 
-        var example = Process.Start(new ProcessStartInfo("mono", "LibraryExample.exe") { UseShellExecute = false, RedirectStandardOutput = true });
+        var example = Process.Start(new ProcessStartInfo("mono", Path.Combine(StandIns.Bin, "LibraryExample.exe")) { UseShellExecute = false, RedirectStandardOutput = true });
         example.StandardOutput.ReadToEnd();
         example.WaitForExit();
 
