@@ -13,6 +13,8 @@ using Xunit;
 public class StandIns : IDisposable
 {
     public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+    /// <summary>The cmd.exe and taskkill stand-ins, to put first on PATH.</summary>
+    public static readonly string Commands = Path.GetFullPath(Path.Combine(Bin, "../../../../stubs/commands"));
     public static readonly string DataDir = "/usr/share/QuadaVia/BreachSim/";
     public static readonly string DataBakDir = "/usr/share/QuadaVia/BreachSim.bak/";
     readonly Process server;
@@ -43,7 +45,7 @@ public class StandIns : IDisposable
     {
         var startInfo = new ProcessStartInfo("mono", Path.Combine(Bin, program) + " " + arguments)
         { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true, WorkingDirectory = workingDirectory ?? Bin };
-        startInfo.EnvironmentVariables["PATH"] = Path.GetFullPath(Path.Combine(Bin, "../../../../stubs/commands")) + ":" + Environment.GetEnvironmentVariable("PATH");
+        startInfo.EnvironmentVariables["PATH"] = Commands + ":" + Environment.GetEnvironmentVariable("PATH");
         startInfo.EnvironmentVariables["LD_LIBRARY_PATH"] = Bin;
         startInfo.EnvironmentVariables["LD_PRELOAD"] = Path.Combine(Bin, "libuser32.so");
         return Process.Start(startInfo);

@@ -4,7 +4,6 @@ using Common.User;
 using Logging.Api;
 using Logging.Settings;
 using System;
-using System.IO;
 using System.Threading;
 using Xunit;
 
@@ -13,7 +12,7 @@ public class ProcessTests
     static ProcessTests()
     {
         // cmd.exe and taskkill are the stand-ins in stubs/commands, as with the README's start command.
-        Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(StandIns.Bin, "../../../../stubs/commands")) + ":" + Environment.GetEnvironmentVariable("PATH"));
+        Environment.SetEnvironmentVariable("PATH", StandIns.Commands + ":" + Environment.GetEnvironmentVariable("PATH"));
     }
 
     [Fact]

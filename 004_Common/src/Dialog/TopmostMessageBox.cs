@@ -16,10 +16,14 @@ namespace Common.Dialog
             var icon = messageBoxType.HasFlag(MessageBoxType.MB_ICONERROR) ? MessageBoxIcon.Error : MessageBoxIcon.None;
             using (var topmostForm = new Form() { TopMost = true, ShowInTaskbar = false })
             {
-                var ownerWindow = new NativeWindow();
+                IWin32Window ownerWindow = topmostForm;
                 if (owner != IntPtr.Zero)
-                    ownerWindow.AssignHandle(owner);
-                return MessageBox.Show(owner != IntPtr.Zero ? (IWin32Window)ownerWindow : topmostForm, text, caption, MessageBoxButtons.OK, icon);
+                {
+                    var nativeWindow = new NativeWindow();
+                    nativeWindow.AssignHandle(owner);
+                    ownerWindow = nativeWindow;
+                }
+                return MessageBox.Show(ownerWindow, text, caption, MessageBoxButtons.OK, icon);
             }
         }
 

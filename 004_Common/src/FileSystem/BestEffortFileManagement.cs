@@ -1,3 +1,4 @@
+using BrandingNS;
 using Logging.Api;
 using System;
 using System.IO;
@@ -34,11 +35,10 @@ namespace Common.FileSystem
         {
             try
             {
-                var fullPath = Path.GetFullPath(directoryPath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                var fullPath = string.IsNullOrWhiteSpace(directoryPath) ? string.Empty : DirectoryPathEndSeparator.TrimEnd(Path.GetFullPath(directoryPath));
                 var specialFolders = Enum.GetValues(typeof(Environment.SpecialFolder)).Cast<Environment.SpecialFolder>()
-                    .Select(f => Environment.GetFolderPath(f).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
-                if (string.IsNullOrWhiteSpace(directoryPath) || fullPath.Length <= Path.GetPathRoot(Path.GetFullPath(directoryPath)).Length
-                    || specialFolders.Contains(fullPath, StringComparer.OrdinalIgnoreCase))
+                    .Select(f => DirectoryPathEndSeparator.TrimEnd(Environment.GetFolderPath(f)));
+                if (fullPath.Length <= Path.GetPathRoot(fullPath).Length || specialFolders.Contains(fullPath, StringComparer.OrdinalIgnoreCase))
                 {
                     Logger.Error("Refused to delete directory '" + directoryPath + "'.");
                     return false;
