@@ -7,6 +7,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -29,6 +30,7 @@ public class LoggingTests
     }
 
     static string NewTempFilePath() => Path.Combine(Path.GetTempPath(), "logtest" + Guid.NewGuid().ToString("N"), "cytalintest.log");
+    static string NewDataFolderLogFilePath() => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "QuadaVia", "BreachSim", "DebugLogs", "cytalintest" + Guid.NewGuid().ToString("N") + ".log");
 
     [Fact]
     public void ALogFileOf5MiBIsMovedToBakLogBeforeTheNextLine()
@@ -48,7 +50,7 @@ public class LoggingTests
     public void UnderTheDataFolderLinesBelowTheSettingsLevelAreHeldUntilAWarning()
     {
         new LoggerSettingsStore().Save(new LoggerSettings() { Level = LogLevel.Warning });
-        var filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "QuadaVia", "BreachSim", "DebugLogs", "cytalintest" + Guid.NewGuid().ToString("N") + ".log");
+        var filePath = NewDataFolderLogFilePath();
         var logger = new ToFileLogger(filePath);
         try
         {
@@ -79,6 +81,37 @@ public class LoggingTests
         var filePath = NewTempFilePath();
         new ToFileLogger(filePath).Log(LogLevel.Debug, "debug line");
         Assert.Contains("debug line", File.ReadAllText(filePath));
+    }
+
+    [Fact]
+    public void ThreadsLoggingThroughOneLoggerAtOnceEachWriteTheirOwnLines()
+    {
+        new LoggerSettingsStore().Save(new LoggerSettings() { Level = LogLevel.Error });
+        var filePath = NewDataFolderLogFilePath();
+        var logger = new ToFileLogger(filePath);
+        try
+        {
+            // Each round holds 100 lines, the most that are kept, and writes them with the trigger.
+            for (int round = 0; round < 20; round++)
+            {
+                var threads = Enumerable.Range(0, 4).Select(t => new Thread(() =>
+                {
+                    for (int i = 0; i < 25; i++)
+                        logger.Log(LogLevel.Information, "round " + round + " thread " + t + " line " + i + ".");
+                })).ToList();
+                threads.ForEach(t => t.Start());
+                threads.ForEach(t => t.Join());
+                logger.Log(LogLevel.Error, "trigger");
+            }
+
+            var lines = File.ReadAllLines(filePath).Where(l => !l.Contains("trigger")).Select(l => l.Substring(l.IndexOf("round ")).TrimEnd(',', ' ')).OrderBy(l => l);
+            Assert.Equal(Enumerable.Range(0, 20 * 4 * 25).Select(n => "round " + n / 100 + " thread " + n / 25 % 4 + " line " + n % 25 + ".").OrderBy(l => l), lines);
+        }
+        finally
+        {
+            File.Delete(filePath);
+            new LoggerSettingsStore().Save(new LoggerSettings());
+        }
     }
 
     [Fact]

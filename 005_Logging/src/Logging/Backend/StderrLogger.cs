@@ -13,7 +13,8 @@ namespace Logging.Backend
         public void Log(LogLevel logLevel, string text, Exception exception = null,
             int callerLineNumber = 0, string callerMemberName = "", string callerFilePath = "")
         {
-            logLine = LogLineFormatter.DefaultFormat(logLevel, text, exception, callerLineNumber, callerMemberName, callerFilePath);
+            var logLine = LogLineFormatter.DefaultFormat(logLevel, text, exception, callerLineNumber, callerMemberName, callerFilePath);
+            this.logLine = logLine;
 
             Console.Error.WriteLine(logLine);
         }

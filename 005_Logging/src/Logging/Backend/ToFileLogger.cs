@@ -49,7 +49,8 @@ namespace Logging.Backend
         public void Log(LogLevel logLevel, string text, Exception exception = null,
             int callerLineNumber = 0, string callerMemberName = "", string callerFilePath = "")
         {
-            logLine = LogLineFormatter.DefaultFormat(logLevel, text, exception, callerLineNumber, callerMemberName, callerFilePath);
+            var logLine = LogLineFormatter.DefaultFormat(logLevel, text, exception, callerLineNumber, callerMemberName, callerFilePath);
+            this.logLine = logLine;
 
             // At Debug nothing is ever held back, so the lock and the queue are skipped.
             if (minimumAllowedLoggingLevel == LogLevel.Debug) // Just log without any buffering.
