@@ -76,6 +76,6 @@ public class BrandingTests
     public void OneMalformedLineInPathsTxtLeavesEveryDefault()
     {
         Assert.Equal(("https://auth.company.example/bsim", "https://breachsim.company.example/api/res"),
-            UrlsInNewAppDomain("Licenses_Url=http://127.0.0.1:1/licence\nGetResultsUrl=http://a/?b=c\n"));
+            UrlsInNewAppDomain("Licenses_Url=http://127.0.0.1:1/licence\nGetResultsUrl http://a/\n"));
     }
 }

@@ -43,13 +43,17 @@ namespace BrandingNS
                 var lines = File.ReadAllLines(file);
                 foreach (var l in lines)
                 {
-                    // Splitting on every '=' means a value containing '=' gives more than two
-                    // parts and stops processing.
-                    var keyValue = l.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (string.IsNullOrWhiteSpace(l))
+                    {
+                        continue;
+                    }
+
+                    // Splitting at the first '=' only keeps a value containing '=' whole.
+                    var keyValue = l.Split(new char[] { '=' }, 2, StringSplitOptions.RemoveEmptyEntries);
                     if (keyValue.Length != 2)
                     {
-                        // One malformed or blank line abandons the whole file, so no override is
-                        // applied at all.
+                        // One malformed line abandons the whole file, so no override is applied at
+                        // all.
                         return;
                     }
 
