@@ -23,8 +23,7 @@ namespace Common.ProductExecutable
                 gentlyClose.TryCloseApp(procName);
             }
 
-            // CloseMainWindow does not wait for the exit, so the process can still be found here
-            // and get killed.
+            // An app that has not exited within the wait after the close request is killed.
             if (existsProcessInComputer.ExistsProcess(procName))
             {
                 var killer = new ProcessKiller();
@@ -45,6 +44,9 @@ namespace Common.ProductExecutable
                 {
                     Logger.Information($"Closing process {proc.Id}.");
                     var result = proc.CloseMainWindow();
+                    // CloseMainWindow only asks, so the app gets up to 5 s to exit on its own. HasExited
+                    // is polled, as Mono's WaitForExit returns at once for a process it did not start.
+                    for (int i = 0; i < 50 && result && !proc.HasExited; i++) System.Threading.Thread.Sleep(100);
                     // Releases only the Process handle and does not end the process.
                     proc.Close();
                     Logger.Information($"Done closing process. Result of close {result}.");
