@@ -88,7 +88,7 @@ namespace Logging.Misc
             var fileSizeInBytes = new FileInfo(filePath).Length;
             if (fileSizeInBytes >= maximumLogFileSizeInBytes)
             {
-                string newFilePath = filePath.Replace(new FileInfo(filePath).Extension, ".bak.log");
+                string newFilePath = Path.ChangeExtension(filePath, ".bak.log");
 
                 new FileMoverWithOverwrite().MoveFile(filePath, newFilePath, true);
             }
