@@ -14,6 +14,7 @@ namespace InstallerHelper.OP
             // https://stackoverflow.com/questions/6042560/win32-enumwindows-question-how-to-play-with-hwnd
             // https://stackoverflow.com/questions/9515673/enumwindows-how-do-i-pass-a-parameter-to-the-callback-function
 
+            hwndReturnedByEnumWindowsCallback = IntPtr.Zero;
             User32Dll.NativeMethods.EnumWindows(EnumWindowsCallback, 0);
 
             result = hwndReturnedByEnumWindowsCallback;
