@@ -15,7 +15,7 @@ namespace Configuration.Structs
                 
                 var (serverName, port) = 
                     new ExtractorFromString().
-                    SplitFirst_RestStartsAfterSeparator(asString, ":");
+                    SplitRest_LastStartsAfterSeparator(asString, ":");
 
                 proxyServerSetting =
                     new ProxyServerSetting()
