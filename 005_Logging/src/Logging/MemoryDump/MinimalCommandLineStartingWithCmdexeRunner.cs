@@ -17,7 +17,7 @@ namespace Logging.MemoryDump
             var cmdexePartOfCommandLine = @"cmd.exe";
             var commandLineExceptCmdexePart = commandLineStartingWithCmdexe.Substring(cmdexePartOfCommandLine.Length).TrimStart();
 
-            var p = new Process();
+            using var p = new Process();
             p.StartInfo = new ProcessStartInfo
             {
                 CreateNoWindow = true,
