@@ -6,7 +6,7 @@
 #   ./installerhandler.sh --Install --LicenseKey '"KEY"' --UILevel '"2"'
 set -e
 root=$(cd "$(dirname "$0")" && pwd)
-bin=$root/006_InstallerHelper/bin/Debug/net48
+bin=$root/InstallerHelper/bin/Debug/net48
 dataDir=/usr/share/QuadaVia/BreachSim
 dotnet build "$root/BreachSim.slnx" -v q -nologo > /dev/null
 cp "$root/stubs/Troubleshooter/bin/Debug/net48/bsimtroubleshooter.exe" "$bin/"
