@@ -14,7 +14,7 @@ namespace InstallerHelper
 
         public void Dispose()
         {
-            ((IDisposable)this.cancellationTokenSource).Dispose();
+            this.cancellationTokenSource.Dispose();
         }
 
         public void Start()

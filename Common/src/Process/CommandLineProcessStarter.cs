@@ -423,12 +423,12 @@ namespace Common.Process
             // start matches.
             for (int i = 0, iMax = textAsStandardStreamStyleString.Length > 10 ? 10 : textAsStandardStreamStyleString.Length; i < iMax; i++)
             {
-                if ((i % 2) == 0 && textAsStandardStreamStyleString[i] == (char) 0)
+                if ((i % 2) == 0 && textAsStandardStreamStyleString[i] == '\0')
                 {
                     areOnlyEvenCharsBackslashZero = false;
                     break;
                 }
-                if ((i % 2) == 1 && textAsStandardStreamStyleString[i] != (char) 0)
+                if ((i % 2) == 1 && textAsStandardStreamStyleString[i] != '\0')
                 {
                     areOnlyEvenCharsBackslashZero = false;
                     break;
