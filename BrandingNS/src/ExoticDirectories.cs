@@ -22,9 +22,7 @@ namespace BrandingNS
             const string postfix = ".bak";
 
             // Trimming first keeps the separator from landing before the postfix.
-            string dataDir_withoutbackupPostfix = new ProductPaths().GetDirectoryPath(ProductPathSymbolicName.DATADIR).TrimEnd(Path.DirectorySeparatorChar);
-            string dataDir_withbackupPostfix = dataDir_withoutbackupPostfix + postfix;
-            return dataDir_withbackupPostfix;
+            return new ProductPaths().GetDirectoryPath(ProductPathSymbolicName.DATADIR).TrimEnd(Path.DirectorySeparatorChar) + postfix;
         }
 
         /// <summary>

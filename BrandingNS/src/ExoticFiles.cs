@@ -11,8 +11,7 @@ namespace BrandingNS
         public string GetProductOverrideIniFilePath()
         {
             const string productOverrideIniFileOfPreviousGeneration = "bsimProductOverride.ini";
-            string productOverrideIniFilePath = Path.Combine(new ExoticDirectories().GetInstallDir_Parent_Dir(), productOverrideIniFileOfPreviousGeneration);
-            return productOverrideIniFilePath;
+            return Path.Combine(new ExoticDirectories().GetInstallDir_Parent_Dir(), productOverrideIniFileOfPreviousGeneration);
         }
     }
 }

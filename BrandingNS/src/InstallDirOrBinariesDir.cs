@@ -25,9 +25,7 @@ namespace BrandingNS
         public string GetInstallDir_InProgramFiles()
         {
             string programFilesDir = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
-            string installDir_InProgramFiles = Path.Combine(programFilesDir, "QuadaVia", "BreachSim") + Path.DirectorySeparatorChar;
-            string installDir = installDir_InProgramFiles;
-            return installDir;
+            return Path.Combine(programFilesDir, "QuadaVia", "BreachSim") + Path.DirectorySeparatorChar;
         }
 
         /// <summary>
@@ -46,9 +44,7 @@ namespace BrandingNS
 
         public string GetBinariesDir()
         {
-            DirectoryOfThisModule directoryOfThisModule = new DirectoryOfThisModule();
-            string directoryOfThisModule_Result = directoryOfThisModule.GetDirectoryOfThisModule();
-            return directoryOfThisModule_Result;
+            return new DirectoryOfThisModule().GetDirectoryOfThisModule();
         }
     }
 

@@ -21,20 +21,14 @@ namespace Configuration
                 return;
             }
 
-            var stringToWrite = proxyServerSetting.ToString();
-            storeInDataDir.WriteString(stringToWrite);
+            storeInDataDir.WriteString(proxyServerSetting.ToString());
         }
 
         public ProxyServerSetting Read()
         {
             var storeInDataDir =
                 new StoreInDataDir(ProductPathSymbolicName.DATADIR_proxyDOTtxt);
-            string content = storeInDataDir.ReadString();
-
-            var result =
-                ProxyServerSetting.FromString(content);
-
-            return result;
+            return ProxyServerSetting.FromString(storeInDataDir.ReadString());
         }
     }
 }

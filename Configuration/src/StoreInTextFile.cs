@@ -28,8 +28,7 @@ namespace Configuration
             {
                 Directory.CreateDirectory(directoryName);
             }
-            var result = new SafeFileAllTextWriter(filePath).WriteAllText(content);
-            return result;
+            return new SafeFileAllTextWriter(filePath).WriteAllText(content);
         }
 
         public string Read()

@@ -11,9 +11,7 @@ namespace Configuration
             var storeInDataDir =
                 new StoreInDataDir(ProductPathSymbolicName.DATADIR_supportedprotocolsDOTjson);
 
-            var stringToWrite = JsonConvert.SerializeObject(setting);
-
-            storeInDataDir.WriteString(stringToWrite);
+            storeInDataDir.WriteString(JsonConvert.SerializeObject(setting));
         }
 
         public SupportedProtocolsSetting Read()

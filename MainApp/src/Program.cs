@@ -79,8 +79,7 @@ namespace MainApp
         static ILogger InitializeAndGetLogger()
         {
             new LogBackendStore().SetDirectory(new ProductPaths().GetDirectoryPath(ProductPathSymbolicName.DATADIR_DebugLogs));
-            var logger = LoggerFactory.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
-            return logger;
+            return LoggerFactory.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         }
 
         #endregion INITIALIZATION

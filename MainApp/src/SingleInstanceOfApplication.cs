@@ -61,7 +61,7 @@ namespace MainApp
             // window is brought forward.
             if (processes.Length == 2)
             {
-                nint mainWindowHandle = IntPtr.Zero;
+                IntPtr mainWindowHandle = IntPtr.Zero;
 
                 // The order of the returned processes is not fixed, so both entries are checked
                 // against this process's Id.
@@ -92,8 +92,7 @@ namespace MainApp
         {
             // The full executable path becomes the mutex name, so copies started from different
             // paths do not block each other.
-            var name = new StringToWindowsKernelObjectNameConverter().ToKernelObjectNameInGlobalNamespace(new ExecutableOfThisProcess().GetFullPathOfExecutableOfThisProcess());
-            return name;
+            return new StringToWindowsKernelObjectNameConverter().ToKernelObjectNameInGlobalNamespace(new ExecutableOfThisProcess().GetFullPathOfExecutableOfThisProcess());
         }
 
         static Mutex processIsRunningMutex;

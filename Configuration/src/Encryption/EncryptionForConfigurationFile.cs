@@ -11,8 +11,7 @@ namespace Configuration.Encryption
 
             if (!text.StartsWith("|||"))
             {
-                string encryptedText = "|||" + new OnePass().Encrypt(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(text))) + "|||";
-                result = encryptedText;
+                result = "|||" + new OnePass().Encrypt(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(text))) + "|||";
             }
 
             return result;
@@ -45,12 +44,10 @@ namespace Configuration.Encryption
             if (input.StartsWith("|||") &&
                 input.EndsWith("|||"))
             {
-                string decryptedText = 
+                result =
                     System.Text.Encoding.UTF8.GetString(
                         Convert.FromBase64String(
                             new OnePass().Decrypt(input.TrimStart('|').TrimEnd('|'))));
-
-                result = decryptedText;
             }
 
             return result;

@@ -42,8 +42,7 @@ namespace Configuration.Structs
                 return null;
             }
 
-            string result = $"{this.ServerNameOrAddress}:{this.TcpPort}";
-            return result;
+            return $"{this.ServerNameOrAddress}:{this.TcpPort}";
         }
     }
 }

@@ -18,8 +18,6 @@ namespace Logging.Backend
 
         public string GetLogFilePath()
         {
-            string ret = string.Empty;
-
             string processName = BrandingNS.CurrentProcessName_Cached.Get();
 
             // example: processName=setup

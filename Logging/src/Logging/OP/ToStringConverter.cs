@@ -9,9 +9,7 @@ namespace Logging.OP
             try
             {
                 var serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-                var json = serializer.Serialize(inputObject);
-
-                return json;
+                return serializer.Serialize(inputObject);
             }
             catch (Exception)
             {

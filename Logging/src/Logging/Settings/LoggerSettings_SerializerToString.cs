@@ -12,8 +12,7 @@ namespace Logging.Settings
 
             using (var ms = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(serialized)))
             {
-                var data = (LoggerSettings)d.ReadObject(ms);
-                return data;
+                return (LoggerSettings)d.ReadObject(ms);
             }
         }
 

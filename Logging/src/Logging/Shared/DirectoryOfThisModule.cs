@@ -7,19 +7,13 @@ namespace Logging.Shared
     {
         public string GetDirectoryOfThisModule()
         {
-            var ret = string.Empty;
-            ret = Path.GetDirectoryName(GetFilePathOfThisModule());
-            ret = ret + Path.DirectorySeparatorChar;
-            return ret;
+            return Path.GetDirectoryName(GetFilePathOfThisModule()) + Path.DirectorySeparatorChar;
         }
 
         internal string GetFilePathOfThisModule()
         {
-            var ret = string.Empty;
             var uri = new System.UriBuilder(Assembly.GetExecutingAssembly().CodeBase);
-            var path = System.Uri.UnescapeDataString(uri.Path);
-            ret = path;
-            return ret;
+            return System.Uri.UnescapeDataString(uri.Path);
         }
     }
 }

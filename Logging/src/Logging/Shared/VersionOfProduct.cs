@@ -9,8 +9,7 @@ namespace Logging.Shared
         {
             var directoryOfThisModule = new DirectoryOfThisModule();
             var fvi = FileVersionInfo.GetVersionInfo(directoryOfThisModule.GetFilePathOfThisModule());
-            System.Version wolfVersion = new Version(fvi.ProductMajorPart, fvi.ProductMinorPart, fvi.ProductBuildPart, fvi.ProductPrivatePart);
-            return wolfVersion;
+            return new Version(fvi.ProductMajorPart, fvi.ProductMinorPart, fvi.ProductBuildPart, fvi.ProductPrivatePart);
         }
     }
 }
