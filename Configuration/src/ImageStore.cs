@@ -14,13 +14,13 @@ namespace Configuration
 
         public byte[] Read()
         {
-            byte[] textAs = new byte[0];
+            byte[] imageBuffer = new byte[0];
             string text = storeInDataDir.ReadString();
             if (!string.IsNullOrEmpty(text))
             {
-                textAs = Convert.FromBase64String(text);
+                imageBuffer = Convert.FromBase64String(text);
             }
-            return textAs;
+            return imageBuffer;
         }
 
         public bool Write(byte[] imageBuffer)

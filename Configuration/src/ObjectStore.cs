@@ -20,20 +20,20 @@ namespace Configuration
 
         public T Read()
         {
-            T valueAs = default(T);
+            T value = default(T);
             try
             {
                 string text = storeInDataDir.ReadString();
                 if (!string.IsNullOrEmpty(text))
                 {
-                    valueAs = CommonJsonConverter.DeserializeObject<T>(text);
+                    value = CommonJsonConverter.DeserializeObject<T>(text);
                 }
             }
             catch (Exception exception)
             {
                 Logger.Error(exception);
             }
-            return valueAs;
+            return value;
         }
 
         public bool Write(T value)

@@ -34,18 +34,18 @@ namespace Common.ProductExecutable
         public void EnableVerboseLog(bool doNotRestart = false)
         {
             // Do not use full path of "cmd.exe".
-            var troubleshoooter = GetPathOfTroubleshooterExe();
+            var troubleshooter = GetPathOfTroubleshooterExe();
             // Leading space keeps the switch apart from "--EnableVerboseLog".
             var doNotRestart_ifNeeded = doNotRestart ? " --DoNotRestart" : string.Empty;
-            var command = "cmd.exe /c \"" + troubleshoooter + "\" --EnableVerboseLog" + doNotRestart_ifNeeded;
+            var command = "cmd.exe /c \"" + troubleshooter + "\" --EnableVerboseLog" + doNotRestart_ifNeeded;
             new CommandLineProcessStarter().RunCommandLineStartingWithCmdexe(command);
         }
 
         public void StopProcesses()
         {
             // Do not use full path of "cmd.exe".
-            var troubleshoooter = GetPathOfTroubleshooterExe();
-            var command = "cmd.exe /c \"" + troubleshoooter + "\" --StopProcesses";
+            var troubleshooter = GetPathOfTroubleshooterExe();
+            var command = "cmd.exe /c \"" + troubleshooter + "\" --StopProcesses";
             new CommandLineProcessStarter().RunCommandLineStartingWithCmdexe(command);
         }
     }

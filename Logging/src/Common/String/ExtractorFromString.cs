@@ -13,7 +13,7 @@ namespace Common.String
         /// </summary>
         public string GetStringBetween(string text, string start, string end, bool allowEndToNotExistInText = true)
         {
-            var needle = string.Empty;
+            var extractedText = string.Empty;
 
             var firstIndexOfStart = text.IndexOf(start, StringComparison.Ordinal);
             if (firstIndexOfStart >= 0)
@@ -21,15 +21,15 @@ namespace Common.String
                 var firstIndexOfEnd = text.IndexOf(end, firstIndexOfStart + start.Length, StringComparison.Ordinal);
                 if (firstIndexOfEnd >= 0)
                 {
-                    needle = text.Substring(startIndex: firstIndexOfStart + start.Length, length: firstIndexOfEnd - (firstIndexOfStart + start.Length));
+                    extractedText = text.Substring(startIndex: firstIndexOfStart + start.Length, length: firstIndexOfEnd - (firstIndexOfStart + start.Length));
                 }
                 else if ((firstIndexOfEnd == -1) & allowEndToNotExistInText)
                 {
-                    needle = text.Substring(startIndex: firstIndexOfStart + start.Length);
+                    extractedText = text.Substring(startIndex: firstIndexOfStart + start.Length);
                 }
             }
 
-            return needle;
+            return extractedText;
         }
 
         /// <summary>
@@ -38,15 +38,15 @@ namespace Common.String
         /// </summary>
         public string GetStringAfter(string text, string separator)
         {
-            var needle = string.Empty;
+            var extractedText = string.Empty;
 
-            var searchAfter = text.IndexOf(separator, StringComparison.Ordinal);
-            if (searchAfter >= 0)
+            var indexOfSeparator = text.IndexOf(separator, StringComparison.Ordinal);
+            if (indexOfSeparator >= 0)
             {
-                needle = text.Substring(startIndex: searchAfter + separator.Length);
+                extractedText = text.Substring(startIndex: indexOfSeparator + separator.Length);
             }
 
-            return needle;
+            return extractedText;
         }
 
         /// <summary>
@@ -56,11 +56,11 @@ namespace Common.String
         /// </summary>
         public Tuple<string, string> SplitFirst_RestBeginsWithSeparator(string text, string separator, bool allowSeparatorToNotExistInText = false)
         {
-            var firstIndexOfsep = text.IndexOf(separator, StringComparison.Ordinal);
-            if (firstIndexOfsep >= 0)
+            var firstIndexOfSep = text.IndexOf(separator, StringComparison.Ordinal);
+            if (firstIndexOfSep >= 0)
             {
-                var first = text.Substring(startIndex: 0, length: firstIndexOfsep);
-                var rest = text.Substring(startIndex: firstIndexOfsep);
+                var first = text.Substring(startIndex: 0, length: firstIndexOfSep);
+                var rest = text.Substring(startIndex: firstIndexOfSep);
                 return new Tuple<string, string>(first, rest);
             }
 

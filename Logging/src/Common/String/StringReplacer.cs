@@ -10,7 +10,7 @@ namespace Common.String
         /// </summary>
         public string ReplaceStringBetween(string text, string start, string end, string to, bool allowEndToNotExistInText = true)
         {
-            var needle = text;
+            var result = text;
 
             var firstIndexOfStart = text.IndexOf(start, StringComparison.Ordinal);
             if (firstIndexOfStart >= 0)
@@ -18,15 +18,15 @@ namespace Common.String
                 var firstIndexOfEnd = text.IndexOf(end, firstIndexOfStart + start.Length, StringComparison.Ordinal);
                 if (firstIndexOfEnd >= 0)
                 {
-                    needle = ReplaceAt(text, firstIndexOfStart + start.Length, firstIndexOfEnd - (firstIndexOfStart + start.Length), to);
+                    result = ReplaceAt(text, firstIndexOfStart + start.Length, firstIndexOfEnd - (firstIndexOfStart + start.Length), to);
                 }
                 else if ((firstIndexOfEnd == -1) & allowEndToNotExistInText)
                 {
-                    needle = ReplaceAt(text, firstIndexOfStart + start.Length, to);
+                    result = ReplaceAt(text, firstIndexOfStart + start.Length, to);
                 }
             }
 
-            return needle;
+            return result;
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace Logging.MemoryDump
             var orderedList = listOfFile.OrderBy(f => f.Timestamp).ToList();
             while (orderedList.Count > 1)
             {
-                FilePathTimestampSize o = orderedList[0];
+                FilePathTimestampSize oldestFile = orderedList[0];
 
                 // make sure we always keep at least MinimumCountOfMemoryDumps
                 if ((memoryDumpRotationPolicy.MinimumCountOfMemoryDumps > 0) && (orderedList.Count <= memoryDumpRotationPolicy.MinimumCountOfMemoryDumps))
@@ -36,8 +36,8 @@ namespace Logging.MemoryDump
                     break;
                 }
 
-                var fileDisplayInfoSum = orderedList.Sum(x => x.Size);
-                if (memoryDumpRotationPolicy.MaximumSizeOfAllMemoryDumpsCombinedInBytes > 0 && fileDisplayInfoSum < memoryDumpRotationPolicy.MaximumSizeOfAllMemoryDumpsCombinedInBytes)
+                var sizeOfAllFiles = orderedList.Sum(x => x.Size);
+                if (memoryDumpRotationPolicy.MaximumSizeOfAllMemoryDumpsCombinedInBytes > 0 && sizeOfAllFiles < memoryDumpRotationPolicy.MaximumSizeOfAllMemoryDumpsCombinedInBytes)
                 {
                     ret = true;
                     break;
@@ -45,14 +45,14 @@ namespace Logging.MemoryDump
 
                 try
                 {
-                    File.Delete(o.FilePath);
+                    File.Delete(oldestFile.FilePath);
                     deleteCount++;
                 }
                 catch (Exception)
                 {
                     // ignored
                 }
-                orderedList.Remove(o);
+                orderedList.Remove(oldestFile);
             }
 
             return ret;

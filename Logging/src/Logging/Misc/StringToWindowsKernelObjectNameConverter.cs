@@ -7,12 +7,12 @@ namespace Logging.Misc
         public string ToKernelObjectNameInGlobalNamespace(string text)
         {
             var ascii09AZazEncoding = new Ascii09AZazEncoding();
-            var encodedEncryptionHashPathValue = ascii09AZazEncoding.FromString(text);
-            if (!string.IsNullOrEmpty(encodedEncryptionHashPathValue))
+            var encodedText = ascii09AZazEncoding.FromString(text);
+            if (!string.IsNullOrEmpty(encodedText))
             {
-                if (encodedEncryptionHashPathValue.Length > 200)
-                    encodedEncryptionHashPathValue = encodedEncryptionHashPathValue.Substring(0, 200);
-                return "Global\\" + encodedEncryptionHashPathValue;
+                if (encodedText.Length > 200)
+                    encodedText = encodedText.Substring(0, 200);
+                return "Global\\" + encodedText;
             }
 
             return "Global\\ConvertToKernelObjectNameInGlobalNamespaceError";
@@ -21,12 +21,12 @@ namespace Logging.Misc
         public string ToKernelObjectNameInLocalNamespace(string text)
         {
             var ascii09AZazEncoding = new Ascii09AZazEncoding();
-            var encodedEncryptionHashPathValue = ascii09AZazEncoding.FromString(text);
-            if (!string.IsNullOrEmpty(encodedEncryptionHashPathValue))
+            var encodedText = ascii09AZazEncoding.FromString(text);
+            if (!string.IsNullOrEmpty(encodedText))
             {
-                if (encodedEncryptionHashPathValue.Length > 200)
-                    encodedEncryptionHashPathValue = encodedEncryptionHashPathValue.Substring(0, 200);
-                return "Local\\" + encodedEncryptionHashPathValue;
+                if (encodedText.Length > 200)
+                    encodedText = encodedText.Substring(0, 200);
+                return "Local\\" + encodedText;
             }
 
             return "Local\\ConvertToKernelObjectNameInGlobalNamespaceError";
